@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using QuickSMS.BusinessAccess.DBManager;
+using DBManager = QuickSMS.BusinessAccess;
 using QuickSMS.Entities;
 
 namespace QuickSMS.BusinessAccess.Bean

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
-using QuickSMS.BusinessAccess.DBManager;
+using DBManager = QuickSMS.BusinessAccess;
 
 namespace QuickSMS.BusinessAccess.Bean
 {
