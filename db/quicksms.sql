@@ -167,3 +167,268 @@ BEGIN
     END IF;
     RETURN 0;
 END $$;
+
+-- Client groups --------------------------------------------------------------------------------
+
+CREATE TABLE ClientGroup (ClientGroupId bigserial PRIMARY KEY, CompanyId bigint, ClientGroupName text, IsActive boolean);
+
+CREATE FUNCTION usp_ClientGroup(ClientGroupId bigint = NULL, CompanyId bigint = NULL, ClientGroupName text = NULL,
+    IsActive boolean = NULL, Opr text = NULL)
+RETURNS SETOF ClientGroup LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO ClientGroup (CompanyId, ClientGroupName, IsActive) VALUES (CompanyId, ClientGroupName, IsActive) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE ClientGroup g SET (CompanyId, ClientGroupName, IsActive) = (CompanyId, ClientGroupName, IsActive)
+            WHERE g.ClientGroupId = ClientGroupId RETURNING g.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM ClientGroup g WHERE g.ClientGroupId = ClientGroupId RETURNING g.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM ClientGroup g WHERE g.ClientGroupId = ClientGroupId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_ClientGroup_Search(Search text = '', CompanyId bigint = NULL) RETURNS SETOF ClientGroup LANGUAGE sql AS $$
+    SELECT * FROM ClientGroup g WHERE g.CompanyId = $2 AND g.ClientGroupName ILIKE '%' || $1 || '%' ORDER BY g.ClientGroupName $$;
+
+CREATE FUNCTION usp_ClientGroup_Select(Opr text = NULL, ClientGroupName text = NULL, ClientGroupId bigint = 0, CompanyId bigint = NULL)
+RETURNS SETOF ClientGroup LANGUAGE sql AS $$
+    SELECT * FROM ClientGroup g
+    WHERE $1 IN ('CheckNameInsert', 'CheckNameUpdate') AND g.CompanyId = $4 AND lower(g.ClientGroupName) = lower($2) AND g.ClientGroupId <> $3 $$;
+
+-- Clients --------------------------------------------------------------------------------------
+
+-- ClientGroupId is the group a client belongs to, if any (no bean writes it).
+CREATE TABLE Client (
+    ClientId bigserial PRIMARY KEY, CompanyId bigint, ClientGroupId bigint REFERENCES ClientGroup ON DELETE SET NULL,
+    MobileNo text, AlternateNo text, Organization text, FirstName text, MiddleName text, LastName text, EmailId text,
+    BirthDate timestamp, Gender text, Address text, Town text, POBox text, POBoxCode text, IdentificationType text,
+    IdentificationTypeOther text, IdentificationCardNo text, Occupation text, OccupationType text, NextOfKin text,
+    Relation text, ContactNo text, Venue text, PicName text, ReferenceBy text, Description text);
+
+-- A client with the full name and group name that lists and checks show.
+CREATE VIEW ClientData AS
+    SELECT c.*, concat_ws(' ', c.FirstName, nullif(c.MiddleName, ''), c.LastName) AS ClientName, g.ClientGroupName
+    FROM Client c LEFT JOIN ClientGroup g ON g.ClientGroupId = c.ClientGroupId;
+
+CREATE FUNCTION usp_Client(ClientId bigint = NULL, CompanyId bigint = NULL, MobileNo text = NULL, AlternateNo text = NULL,
+    Organization text = NULL, FirstName text = NULL, MiddleName text = NULL, LastName text = NULL, EmailId text = NULL,
+    BirthDate timestamp = NULL, Gender text = NULL, Address text = NULL, Town text = NULL, POBox text = NULL,
+    POBoxCode text = NULL, IdentificationType text = NULL, IdentificationTypeOther text = NULL, IdentificationCardNo text = NULL,
+    Occupation text = NULL, OccupationType text = NULL, NextOfKin text = NULL, Relation text = NULL, ContactNo text = NULL,
+    Venue text = NULL, PicName text = NULL, ReferenceBy text = NULL, Description text = NULL, Opr text = NULL)
+RETURNS SETOF Client LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO Client (CompanyId, MobileNo, AlternateNo, Organization, FirstName, MiddleName, LastName, EmailId,
+            BirthDate, Gender, Address, Town, POBox, POBoxCode, IdentificationType, IdentificationTypeOther, IdentificationCardNo,
+            Occupation, OccupationType, NextOfKin, Relation, ContactNo, Venue, PicName, ReferenceBy, Description)
+        VALUES (CompanyId, MobileNo, AlternateNo, Organization, FirstName, MiddleName, LastName, EmailId,
+            BirthDate, Gender, Address, Town, POBox, POBoxCode, IdentificationType, IdentificationTypeOther, IdentificationCardNo,
+            Occupation, OccupationType, NextOfKin, Relation, ContactNo, Venue, PicName, ReferenceBy, Description) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE Client c SET (CompanyId, MobileNo, AlternateNo, Organization, FirstName, MiddleName, LastName, EmailId,
+            BirthDate, Gender, Address, Town, POBox, POBoxCode, IdentificationType, IdentificationTypeOther, IdentificationCardNo,
+            Occupation, OccupationType, NextOfKin, Relation, ContactNo, Venue, PicName, ReferenceBy, Description)
+        = (CompanyId, MobileNo, AlternateNo, Organization, FirstName, MiddleName, LastName, EmailId,
+            BirthDate, Gender, Address, Town, POBox, POBoxCode, IdentificationType, IdentificationTypeOther, IdentificationCardNo,
+            Occupation, OccupationType, NextOfKin, Relation, ContactNo, Venue, PicName, ReferenceBy, Description)
+        WHERE c.ClientId = ClientId RETURNING c.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM Client c WHERE c.ClientId = ClientId RETURNING c.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM Client c WHERE c.ClientId = ClientId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_Client_Search(CompanyId bigint = NULL, Search text = '') RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM ClientData c
+    WHERE c.CompanyId = $1 AND concat_ws(' ', c.ClientName, c.Organization, c.MobileNo, c.EmailId, c.Town) ILIKE '%' || $2 || '%'
+    ORDER BY c.ClientName, c.ClientId $$;
+
+-- Rows @StartIndex to @EndIndex (from 1) of what usp_Client_Search finds.
+CREATE FUNCTION usp_Client_Search_Paging(CompanyId bigint = NULL, Search text = '', StartIndex integer = 1, EndIndex integer = 10)
+RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM usp_Client_Search($1, $2) c ORDER BY c.ClientName, c.ClientId OFFSET greatest($3 - 1, 0) LIMIT greatest($4 - greatest($3, 1) + 1, 0) $$;
+
+-- The client data pages: as usp_Client_Search_Paging, the search also matching the group name.
+CREATE FUNCTION usp_ClientData_Search_Paging(CompanyId bigint = NULL, Search text = '', StartIndex integer = 1, EndIndex integer = 10)
+RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM ClientData c
+    WHERE c.CompanyId = $1 AND concat_ws(' ', c.ClientName, c.Organization, c.MobileNo, c.EmailId, c.Town, c.ClientGroupName) ILIKE '%' || $2 || '%'
+    ORDER BY c.ClientName, c.ClientId OFFSET greatest($3 - 1, 0) LIMIT greatest($4 - greatest($3, 1) + 1, 0) $$;
+
+-- 'CheckName' / 'CheckMobile' / 'CheckEmail': the company's other clients (not @ClientId) with that full name, mobile
+-- or e-mail id, given in @ClientName. 'GD': the company's clients (ClientId, ClientName) for a drop-down.
+CREATE FUNCTION usp_Client_Select(Opr text = NULL, ClientName text = NULL, ClientId bigint = 0, CompanyId bigint = NULL)
+RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM ClientData c
+    WHERE c.CompanyId = $4 AND CASE $1
+        WHEN 'CheckName' THEN lower(c.ClientName) = lower($2) AND c.ClientId <> $3
+        WHEN 'CheckMobile' THEN c.MobileNo = $2 AND c.ClientId <> $3
+        WHEN 'CheckEmail' THEN lower(c.EmailId) = lower($2) AND c.ClientId <> $3
+        WHEN 'GD' THEN true
+        ELSE false END
+    ORDER BY c.ClientName $$;
+
+-- Recipients: the company's clients that @SearchBy matches (name, organization, mobile or e-mail id) and whose group
+-- @GroupSearchBy matches (its name); an empty value matches every client. Only clients with a mobile / e-mail id.
+CREATE FUNCTION usp_ClientMobileSearch(CompanyId bigint = NULL, SearchBy text = '', GroupSearchBy text = '')
+RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM ClientData c
+    WHERE c.CompanyId = $1 AND coalesce(c.MobileNo, '') <> ''
+      AND concat_ws(' ', c.ClientName, c.Organization, c.MobileNo, c.EmailId) ILIKE '%' || $2 || '%'
+      AND ($3 = '' OR c.ClientGroupName ILIKE '%' || $3 || '%')
+    ORDER BY c.ClientName $$;
+
+CREATE FUNCTION usp_ClientEmailIdSearch(CompanyId bigint = NULL, SearchBy text = '', GroupSearchBy text = '')
+RETURNS SETOF ClientData LANGUAGE sql AS $$
+    SELECT * FROM ClientData c
+    WHERE c.CompanyId = $1 AND coalesce(c.EmailId, '') <> ''
+      AND concat_ws(' ', c.ClientName, c.Organization, c.MobileNo, c.EmailId) ILIKE '%' || $2 || '%'
+      AND ($3 = '' OR c.ClientGroupName ILIKE '%' || $3 || '%')
+    ORDER BY c.ClientName $$;
+
+-- SMS credit -----------------------------------------------------------------------------------
+
+CREATE TABLE SMSCredit (
+    SMSCreditId bigserial PRIMARY KEY, CreditNoteNo text, TransactionDate timestamp, CompanyId bigint, Quantity integer,
+    RatePerSMS numeric(18, 4), TaxPercent numeric(18, 4), Description text);
+
+CREATE FUNCTION usp_SMSCredit(SMSCreditId bigint = NULL, CreditNoteNo text = NULL, TransactionDate timestamp = NULL,
+    CompanyId bigint = NULL, Quantity integer = NULL, RatePerSMS numeric = NULL, TaxPercent numeric = NULL,
+    Description text = NULL, Opr text = NULL)
+RETURNS SETOF SMSCredit LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO SMSCredit (CreditNoteNo, TransactionDate, CompanyId, Quantity, RatePerSMS, TaxPercent, Description)
+            VALUES (CreditNoteNo, TransactionDate, CompanyId, Quantity, RatePerSMS, TaxPercent, Description) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE SMSCredit s SET (CreditNoteNo, TransactionDate, CompanyId, Quantity, RatePerSMS, TaxPercent, Description)
+            = (CreditNoteNo, TransactionDate, CompanyId, Quantity, RatePerSMS, TaxPercent, Description)
+            WHERE s.SMSCreditId = SMSCreditId RETURNING s.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM SMSCredit s WHERE s.SMSCreditId = SMSCreditId RETURNING s.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM SMSCredit s WHERE s.SMSCreditId = SMSCreditId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_SMSCredit_Search(CompanyId bigint = NULL, Search text = '') RETURNS SETOF SMSCredit LANGUAGE sql AS $$
+    SELECT * FROM SMSCredit s WHERE s.CompanyId = $1 AND concat_ws(' ', s.CreditNoteNo, s.Description) ILIKE '%' || $2 || '%'
+    ORDER BY s.TransactionDate DESC, s.SMSCreditId DESC $$;
+
+-- Courier sheets -------------------------------------------------------------------------------
+
+CREATE TABLE CourierSheet (
+    CourierSheetId bigserial PRIMARY KEY, CompanyId bigint, Name text, DocketNo text, DocketDate timestamp, Status text,
+    ContactNumber text, product text, Gender text, Response text, SendBy text, ReceivedBy text, ReceivedNumber text,
+    Remarks text, Relative1 text, RelativeNumber1 text, Relative2 text, RelativeNumber2 text, Relative3 text, RelativeNumber3 text);
+
+-- 'USheet' writes the sheet's relatives only.
+CREATE FUNCTION usp_CourierSheet(CourierSheetId bigint = NULL, CompanyId bigint = NULL, Name text = NULL, DocketNo text = NULL,
+    DocketDate timestamp = NULL, Status text = NULL, ContactNumber text = NULL, product text = NULL, Gender text = NULL,
+    Response text = NULL, SendBy text = NULL, ReceivedBy text = NULL, ReceivedNumber text = NULL, Remarks text = NULL,
+    Relative1 text = NULL, RelativeNumber1 text = NULL, Relative2 text = NULL, RelativeNumber2 text = NULL,
+    Relative3 text = NULL, RelativeNumber3 text = NULL, Opr text = NULL)
+RETURNS SETOF CourierSheet LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO CourierSheet (CompanyId, Name, DocketNo, DocketDate, Status, ContactNumber, product, Gender,
+            Response, SendBy, ReceivedBy, ReceivedNumber, Remarks)
+        VALUES (CompanyId, Name, DocketNo, DocketDate, Status, ContactNumber, product, Gender,
+            Response, SendBy, ReceivedBy, ReceivedNumber, Remarks) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE CourierSheet s SET (CompanyId, Name, DocketNo, DocketDate, Status, ContactNumber, product, Gender,
+            Response, SendBy, ReceivedBy, ReceivedNumber, Remarks)
+        = (CompanyId, Name, DocketNo, DocketDate, Status, ContactNumber, product, Gender,
+            Response, SendBy, ReceivedBy, ReceivedNumber, Remarks)
+        WHERE s.CourierSheetId = CourierSheetId RETURNING s.*;
+    ELSIF Opr = 'USheet' THEN
+        RETURN QUERY UPDATE CourierSheet s SET (Relative1, RelativeNumber1, Relative2, RelativeNumber2, Relative3, RelativeNumber3)
+            = (Relative1, RelativeNumber1, Relative2, RelativeNumber2, Relative3, RelativeNumber3)
+            WHERE s.CourierSheetId = CourierSheetId RETURNING s.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM CourierSheet s WHERE s.CourierSheetId = CourierSheetId RETURNING s.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM CourierSheet s WHERE s.CourierSheetId = CourierSheetId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_CourierSheet_Search(CompanyId bigint = NULL, Search text = '') RETURNS SETOF CourierSheet LANGUAGE sql AS $$
+    SELECT * FROM CourierSheet s
+    WHERE s.CompanyId = $1 AND concat_ws(' ', s.Name, s.DocketNo, s.Status, s.ContactNumber, s.product) ILIKE '%' || $2 || '%'
+    ORDER BY s.DocketDate DESC, s.CourierSheetId DESC $$;
+
+-- Rows @StartIndex to @EndIndex (from 1) of what usp_CourierSheet_Search finds.
+CREATE FUNCTION usp_CourierSheet_Search_Paging(CompanyId bigint = NULL, Search text = '', StartIndex integer = 1, EndIndex integer = 10)
+RETURNS SETOF CourierSheet LANGUAGE sql AS $$
+    SELECT * FROM usp_CourierSheet_Search($1, $2) s ORDER BY s.DocketDate DESC, s.CourierSheetId DESC OFFSET greatest($3 - 1, 0) LIMIT greatest($4 - greatest($3, 1) + 1, 0) $$;
+
+-- Calls to clients and to courier sheets' recipients ------------------------------------------
+
+-- The calls that users make, as the calling pages record them (no bean writes them): to a client or about a courier sheet.
+-- CallStatus 'Success' is a call that reached the person called.
+CREATE TABLE CallLog (
+    CallLogId bigserial PRIMARY KEY, CompanyId bigint, UserId bigint, ClientId bigint, CourierSheetId bigint,
+    CallDate timestamp DEFAULT now(), CallStatus text, Remarks text);
+
+-- The call list of a user: the company's clients, rows @StartIndex to @EndIndex (from 1) by name, each with the last
+-- call that this user logged to it (null when not called yet).
+CREATE FUNCTION usp_Client_Call(CompanyId bigint = NULL, UserId bigint = NULL, StartIndex integer = 1, EndIndex integer = 10)
+RETURNS TABLE (ClientId bigint, ClientName text, MobileNo text, AlternateNo text, LastCallDate timestamp, LastCallStatus text)
+LANGUAGE sql AS $$
+    SELECT c.ClientId, c.ClientName, c.MobileNo, c.AlternateNo, l.CallDate, l.CallStatus
+    FROM ClientData c LEFT JOIN LATERAL (SELECT * FROM CallLog l WHERE l.ClientId = c.ClientId AND l.UserId = $2
+                                         ORDER BY l.CallDate DESC, l.CallLogId DESC LIMIT 1) l ON true
+    WHERE c.CompanyId = $1
+    ORDER BY c.ClientName, c.ClientId OFFSET greatest($3 - 1, 0) LIMIT greatest($4 - greatest($3, 1) + 1, 0) $$;
+
+-- The call report: the company's successful calls to clients that meet @sWhere, a condition over this view's
+-- columns passed through as it is (empty: all). @IsUnique 1 keeps only the last such call of each client.
+-- @ReportFormat 1 orders the report by client, any other value by call date, newest first.
+CREATE VIEW ClientCallLog AS
+    SELECT l.CallLogId, l.CompanyId, l.UserId, l.CallDate, l.CallStatus, l.Remarks, c.ClientId, c.ClientName, c.MobileNo
+    FROM CallLog l JOIN ClientData c ON c.ClientId = l.ClientId;
+
+CREATE FUNCTION usp_Client_Call_Success(CompanyId bigint = NULL, sWhere text = '', ReportFormat integer = 0, IsUnique integer = 0)
+RETURNS SETOF ClientCallLog LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY EXECUTE format(
+        'SELECT * FROM (SELECT %s * FROM ClientCallLog WHERE CompanyId = $1 AND CallStatus = ''Success'' AND (%s)
+                        ORDER BY ClientId, CallDate DESC, CallLogId DESC) r ORDER BY %s',
+        CASE WHEN IsUnique = 1 THEN 'DISTINCT ON (ClientId)' ELSE '' END, coalesce(nullif(sWhere, ''), 'true'),
+        CASE WHEN ReportFormat = 1 THEN 'ClientName, CallDate DESC' ELSE 'CallDate DESC, CallLogId DESC' END)
+    USING CompanyId;
+END $$;
+
+-- As usp_Client_Call, for courier sheets: the person named on each sheet and the numbers to call.
+CREATE FUNCTION usp_CourierSheet_Call(CompanyId bigint = NULL, UserId bigint = NULL, StartIndex integer = 1, EndIndex integer = 10)
+RETURNS TABLE (CourierSheetId bigint, Name text, DocketNo text, ContactNumber text, RelativeNumber1 text, RelativeNumber2 text,
+    RelativeNumber3 text, LastCallDate timestamp, LastCallStatus text)
+LANGUAGE sql AS $$
+    SELECT s.CourierSheetId, s.Name, s.DocketNo, s.ContactNumber, s.RelativeNumber1, s.RelativeNumber2, s.RelativeNumber3, l.CallDate, l.CallStatus
+    FROM CourierSheet s LEFT JOIN LATERAL (SELECT * FROM CallLog l WHERE l.CourierSheetId = s.CourierSheetId AND l.UserId = $2
+                                           ORDER BY l.CallDate DESC, l.CallLogId DESC LIMIT 1) l ON true
+    WHERE s.CompanyId = $1
+    ORDER BY s.Name, s.CourierSheetId OFFSET greatest($3 - 1, 0) LIMIT greatest($4 - greatest($3, 1) + 1, 0) $$;
+
+-- As usp_Client_Call_Success, for courier sheets (@IsUnique 1: the last such call of each sheet; 1 by name).
+CREATE VIEW CourierSheetCallLog AS
+    SELECT l.CallLogId, l.CompanyId, l.UserId, l.CallDate, l.CallStatus, l.Remarks, s.CourierSheetId, s.Name, s.DocketNo, s.ContactNumber
+    FROM CallLog l JOIN CourierSheet s ON s.CourierSheetId = l.CourierSheetId;
+
+CREATE FUNCTION usp_CourierSheet_Call_Success(CompanyId bigint = NULL, sWhere text = '', ReportFormat integer = 0, IsUnique integer = 0)
+RETURNS SETOF CourierSheetCallLog LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY EXECUTE format(
+        'SELECT * FROM (SELECT %s * FROM CourierSheetCallLog WHERE CompanyId = $1 AND CallStatus = ''Success'' AND (%s)
+                        ORDER BY CourierSheetId, CallDate DESC, CallLogId DESC) r ORDER BY %s',
+        CASE WHEN IsUnique = 1 THEN 'DISTINCT ON (CourierSheetId)' ELSE '' END, coalesce(nullif(sWhere, ''), 'true'),
+        CASE WHEN ReportFormat = 1 THEN 'Name, CallDate DESC' ELSE 'CallDate DESC, CallLogId DESC' END)
+    USING CompanyId;
+END $$;
