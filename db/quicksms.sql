@@ -432,3 +432,134 @@ BEGIN
         CASE WHEN ReportFormat = 1 THEN 'Name, CallDate DESC' ELSE 'CallDate DESC, CallLogId DESC' END)
     USING CompanyId;
 END $$;
+
+-- SMS schedules and their log ------------------------------------------------------------------
+
+-- A profile name is a company's own: the database refuses a second one (SMSSchedulerBean hands on its message).
+CREATE TABLE SMSScheduler (
+    SMSSchedulerId bigserial PRIMARY KEY, CompanyId bigint, ProfileName text, SMSMessage text, SMSType text,
+    SchedulerStartDate timestamp, RecurrenceRule text, RecurrenceProperty text, SecondDiff integer, IsApproved boolean,
+    UNIQUE (CompanyId, ProfileName));
+
+CREATE FUNCTION usp_SMSScheduler(SMSSchedulerId bigint = NULL, CompanyId bigint = NULL, ProfileName text = NULL,
+    SMSMessage text = NULL, SMSType text = NULL, SchedulerStartDate timestamp = NULL, RecurrenceRule text = NULL,
+    RecurrenceProperty text = NULL, SecondDiff integer = NULL, IsApproved boolean = NULL, Opr text = NULL)
+RETURNS SETOF SMSScheduler LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO SMSScheduler (CompanyId, ProfileName, SMSMessage, SMSType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            VALUES (CompanyId, ProfileName, SMSMessage, SMSType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE SMSScheduler s SET (CompanyId, ProfileName, SMSMessage, SMSType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            = (CompanyId, ProfileName, SMSMessage, SMSType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            WHERE s.SMSSchedulerId = SMSSchedulerId RETURNING s.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM SMSScheduler s WHERE s.SMSSchedulerId = SMSSchedulerId RETURNING s.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM SMSScheduler s WHERE s.SMSSchedulerId = SMSSchedulerId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_SMSScheduler_Search(Search text = '', CompanyId bigint = NULL) RETURNS SETOF SMSScheduler LANGUAGE sql AS $$
+    SELECT * FROM SMSScheduler s WHERE s.CompanyId = $2 AND concat_ws(' ', s.ProfileName, s.SMSMessage, s.SMSType) ILIKE '%' || $1 || '%'
+    ORDER BY s.ProfileName $$;
+
+CREATE FUNCTION usp_SMSScheduler_Select(Opr text = NULL, CompanyId bigint = NULL, ProfileName text = NULL, SMSSchedulerId bigint = 0)
+RETURNS SETOF SMSScheduler LANGUAGE sql AS $$
+    SELECT * FROM SMSScheduler s
+    WHERE s.CompanyId = $2 AND CASE $1
+        WHEN 'CheckNameInsert' THEN lower(s.ProfileName) = lower($3)
+        WHEN 'CheckNameUpdate' THEN lower(s.ProfileName) = lower($3) AND s.SMSSchedulerId <> $4
+        WHEN 'GD' THEN true
+        ELSE false END
+    ORDER BY s.ProfileName $$;
+
+-- What the sending side records for each message of a schedule (no bean writes it).
+CREATE TABLE SMSSchedulerLog (
+    SMSSchedulerLogId bigserial PRIMARY KEY, SMSSchedulerId bigint REFERENCES SMSScheduler ON DELETE CASCADE, MobileNo text,
+    MessageStatus text, SentDate timestamp DEFAULT now());
+
+-- A row for each of the company's schedules whose profile name @Search matches, with the number of its messages in
+-- @MessageStatus (empty: any) and when the last was sent. @QueryFlag 1 keeps only schedules that have such messages.
+CREATE FUNCTION usp_SMSSchedulerLog_Search(Search text = '', CompanyId bigint = NULL, QueryFlag integer = 0, MessageStatus text = '')
+RETURNS TABLE (SMSSchedulerId bigint, ProfileName text, SMSMessage text, Messages bigint, LastSentDate timestamp)
+LANGUAGE sql AS $$
+    SELECT s.SMSSchedulerId, s.ProfileName, s.SMSMessage, count(l.SMSSchedulerLogId), max(l.SentDate)
+    FROM SMSScheduler s LEFT JOIN SMSSchedulerLog l ON l.SMSSchedulerId = s.SMSSchedulerId AND ($4 = '' OR l.MessageStatus = $4)
+    WHERE s.CompanyId = $2 AND s.ProfileName ILIKE '%' || $1 || '%'
+    GROUP BY s.SMSSchedulerId
+    HAVING $3 <> 1 OR count(l.SMSSchedulerLogId) > 0
+    ORDER BY s.ProfileName $$;
+
+-- Each message, newest first, of the company's schedules whose profile name or recipient @Search matches, in @MessageStatus (empty: any).
+CREATE FUNCTION usp_SMSSchedulerLog_Detail(Search text = '', CompanyId bigint = NULL, MessageStatus text = '')
+RETURNS TABLE (SMSSchedulerLogId bigint, SMSSchedulerId bigint, ProfileName text, MobileNo text, MessageStatus text, SentDate timestamp)
+LANGUAGE sql AS $$
+    SELECT l.SMSSchedulerLogId, s.SMSSchedulerId, s.ProfileName, l.MobileNo, l.MessageStatus, l.SentDate
+    FROM SMSSchedulerLog l JOIN SMSScheduler s ON s.SMSSchedulerId = l.SMSSchedulerId
+    WHERE s.CompanyId = $2 AND concat_ws(' ', s.ProfileName, l.MobileNo) ILIKE '%' || $1 || '%' AND ($3 = '' OR l.MessageStatus = $3)
+    ORDER BY l.SentDate DESC, l.SMSSchedulerLogId DESC $$;
+
+-- E-mail schedules and their log: as for SMS --------------------------------------------------
+
+CREATE TABLE EmailScheduler (
+    EmailSchedulerId bigserial PRIMARY KEY, CompanyId bigint, ProfileName text, EmailSubject text, EmailMessage text,
+    EmailType text, SchedulerStartDate timestamp, RecurrenceRule text, RecurrenceProperty text, SecondDiff integer,
+    IsApproved boolean, UNIQUE (CompanyId, ProfileName));
+
+CREATE FUNCTION usp_EmailScheduler(EmailSchedulerId bigint = NULL, CompanyId bigint = NULL, ProfileName text = NULL,
+    EmailSubject text = NULL, EmailMessage text = NULL, EmailType text = NULL, SchedulerStartDate timestamp = NULL,
+    RecurrenceRule text = NULL, RecurrenceProperty text = NULL, SecondDiff integer = NULL, IsApproved boolean = NULL, Opr text = NULL)
+RETURNS SETOF EmailScheduler LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    IF Opr = 'I' THEN
+        RETURN QUERY INSERT INTO EmailScheduler (CompanyId, ProfileName, EmailSubject, EmailMessage, EmailType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            VALUES (CompanyId, ProfileName, EmailSubject, EmailMessage, EmailType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved) RETURNING *;
+    ELSIF Opr = 'U' THEN
+        RETURN QUERY UPDATE EmailScheduler s SET (CompanyId, ProfileName, EmailSubject, EmailMessage, EmailType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            = (CompanyId, ProfileName, EmailSubject, EmailMessage, EmailType, SchedulerStartDate, RecurrenceRule, RecurrenceProperty, SecondDiff, IsApproved)
+            WHERE s.EmailSchedulerId = EmailSchedulerId RETURNING s.*;
+    ELSIF Opr = 'D' THEN
+        RETURN QUERY DELETE FROM EmailScheduler s WHERE s.EmailSchedulerId = EmailSchedulerId RETURNING s.*;
+    ELSIF Opr = 'G' THEN
+        RETURN QUERY SELECT * FROM EmailScheduler s WHERE s.EmailSchedulerId = EmailSchedulerId;
+    END IF;
+END $$;
+
+CREATE FUNCTION usp_EmailScheduler_Search(Search text = '', CompanyId bigint = NULL) RETURNS SETOF EmailScheduler LANGUAGE sql AS $$
+    SELECT * FROM EmailScheduler s WHERE s.CompanyId = $2 AND concat_ws(' ', s.ProfileName, s.EmailSubject, s.EmailType) ILIKE '%' || $1 || '%'
+    ORDER BY s.ProfileName $$;
+
+CREATE FUNCTION usp_EmailScheduler_Select(Opr text = NULL, ProfileName text = NULL, CompanyId bigint = NULL, EmailSchedulerId bigint = 0)
+RETURNS SETOF EmailScheduler LANGUAGE sql AS $$
+    SELECT * FROM EmailScheduler s
+    WHERE s.CompanyId = $3 AND CASE $1
+        WHEN 'CheckNameInsert' THEN lower(s.ProfileName) = lower($2)
+        WHEN 'CheckNameUpdate' THEN lower(s.ProfileName) = lower($2) AND s.EmailSchedulerId <> $4
+        WHEN 'GD' THEN true
+        ELSE false END
+    ORDER BY s.ProfileName $$;
+
+CREATE TABLE EmailSchedulerLog (
+    EmailSchedulerLogId bigserial PRIMARY KEY, EmailSchedulerId bigint REFERENCES EmailScheduler ON DELETE CASCADE, EmailId text,
+    EmailStatus text, SentDate timestamp DEFAULT now());
+
+CREATE FUNCTION usp_EmailSchedulerLog_Search(CompanyId bigint = NULL, Search text = '', QueryFlag integer = 0, EmailStatus text = '')
+RETURNS TABLE (EmailSchedulerId bigint, ProfileName text, EmailSubject text, Emails bigint, LastSentDate timestamp)
+LANGUAGE sql AS $$
+    SELECT s.EmailSchedulerId, s.ProfileName, s.EmailSubject, count(l.EmailSchedulerLogId), max(l.SentDate)
+    FROM EmailScheduler s LEFT JOIN EmailSchedulerLog l ON l.EmailSchedulerId = s.EmailSchedulerId AND ($4 = '' OR l.EmailStatus = $4)
+    WHERE s.CompanyId = $1 AND s.ProfileName ILIKE '%' || $2 || '%'
+    GROUP BY s.EmailSchedulerId
+    HAVING $3 <> 1 OR count(l.EmailSchedulerLogId) > 0
+    ORDER BY s.ProfileName $$;
+
+CREATE FUNCTION usp_EmailSchedulerLog_Detail(Search text = '', CompanyId bigint = NULL, EmailStatus text = '')
+RETURNS TABLE (EmailSchedulerLogId bigint, EmailSchedulerId bigint, ProfileName text, EmailId text, EmailStatus text, SentDate timestamp)
+LANGUAGE sql AS $$
+    SELECT l.EmailSchedulerLogId, s.EmailSchedulerId, s.ProfileName, l.EmailId, l.EmailStatus, l.SentDate
+    FROM EmailSchedulerLog l JOIN EmailScheduler s ON s.EmailSchedulerId = l.EmailSchedulerId
+    WHERE s.CompanyId = $2 AND concat_ws(' ', s.ProfileName, l.EmailId) ILIKE '%' || $1 || '%' AND ($3 = '' OR l.EmailStatus = $3)
+    ORDER BY l.SentDate DESC, l.EmailSchedulerLogId DESC $$;
