@@ -289,7 +289,7 @@ namespace QuickSMS.BusinessAccess
                     Message.Body = EmailBody;
 
 
-                    var path = System.Windows.Forms.Application.StartupPath + @"\logo.jpg";
+                    var path = System.Windows.Forms.Application.StartupPath + @"/logo.jpg";
                     AlternateView avHtmlBody = AlternateView.CreateAlternateViewFromString(Message.Body, null, "text/html");
                     LinkedResource pngResourceLinked = new LinkedResource(path, "image/jpeg");
                     pngResourceLinked.ContentId = "imglogo";

@@ -1,11 +1,11 @@
 using System;
+using System.Data;
+using System.Linq;
 using QuickSMS.Entities;
 
 namespace QuickSMS.BusinessAccess.Tests
 {
-    /// <summary>
-    /// Shared steps of the database tests, which run against the database that App.config names.
-    /// </summary>
+    // Shared steps of the database tests, which run against the database that App.config names.
     internal static class Db
     {
         public static string Unique(string prefix)
@@ -19,7 +19,12 @@ namespace QuickSMS.BusinessAccess.Tests
             return BeanHelper.CompanyBean.InsertRecord();
         }
 
-        /// <summary>Plain SQL for what no bean writes, such as role rights and schedule logs.</summary>
+        public static string[] Column(DataTable table, string column)
+        {
+            return table.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[column])).ToArray();
+        }
+
+        // Plain SQL for what no bean writes, such as role rights and schedule logs.
         public static object Sql(string sql)
         {
             return BeanHelper.DBHelper.ExecuteScalar(sql);

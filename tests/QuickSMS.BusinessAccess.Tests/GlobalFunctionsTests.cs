@@ -1,57 +1,36 @@
 using System;
-using QuickSMS.BusinessAccess;
 using Xunit;
+using static QuickSMS.BusinessAccess.GlobalFunctions;
 
 namespace QuickSMS.BusinessAccess.Tests
 {
     public class GlobalFunctionsTests
     {
         [Fact]
-        public void EncryptAndDecryptRoundTrip()
+        public void EncryptAndDecryptRoundTripAndBadCodeGivesTheErrorMessage()
         {
-            string code = GlobalFunctions.Encrypt("secret pass");
+            string code = Encrypt("secret pass");
             Assert.Equal("c2VjcmV0IHBhc3M=", code);
-            Assert.Equal("secret pass", GlobalFunctions.Decrypt(code));
+            Assert.Equal("secret pass", Decrypt(code));
+            Assert.Contains("Base-64", Decrypt("not base64!"), StringComparison.OrdinalIgnoreCase);
         }
 
         [Fact]
-        public void DecryptOfTextThatIsNotBase64ReturnsTheErrorMessage()
+        public void QuotesAreDoubledAndUndoneAndFileNameIsTakenFromTheURL()
         {
-            string message = GlobalFunctions.Decrypt("not base64!");
-            Assert.NotEqual("not base64!", message);
-            Assert.Contains("Base-64", message, StringComparison.OrdinalIgnoreCase);
+            Assert.Equal("O''Brien", AddQuota(" O'Brien "));
+            Assert.Equal("O'Brien", RemoveQuota("O''Brien "));
+            Assert.Equal("report.pdf", GetFileNameFromURL("http://example.com/files/report.pdf"));
         }
 
         [Fact]
-        public void AddQuotaDoublesQuotesAndRemoveQuotaUndoesIt()
+        public void DatesAreReadAndFormatted()
         {
-            Assert.Equal("O''Brien", GlobalFunctions.AddQuota(" O'Brien "));
-            Assert.Equal("O'Brien", GlobalFunctions.RemoveQuota("O''Brien "));
-        }
+            Assert.Equal(new DateTime(2026, 3, 7), GetDate("07/03/2026"));
+            Assert.Equal("07-Mar-2026 14:05", GetDate_Time("2026-03-07 14:05:59"));
 
-        [Fact]
-        public void GetFileNameFromURLReturnsTheLastSegment()
-        {
-            Assert.Equal("report.pdf", GlobalFunctions.GetFileNameFromURL("http://example.com/files/report.pdf"));
-        }
-
-        [Fact]
-        public void GetDateReadsDayMonthYear()
-        {
-            Assert.Equal(new DateTime(2026, 3, 7), GlobalFunctions.GetDate("07/03/2026"));
-        }
-
-        [Fact]
-        public void GetDateTimeFormatsWithMonthName()
-        {
-            Assert.Equal("07-Mar-2026 14:05", GlobalFunctions.GetDate_Time("2026-03-07 14:05:59"));
-        }
-
-        [Fact]
-        public void GetCurrentDateIsNowToTheMinute()
-        {
             DateTime before = DateTime.Now;
-            DateTime current = GlobalFunctions.GetCurrentDate();
+            DateTime current = GetCurrentDate();
             Assert.Equal(0, current.Second);
             Assert.InRange(current, before.AddMinutes(-1), DateTime.Now);
         }

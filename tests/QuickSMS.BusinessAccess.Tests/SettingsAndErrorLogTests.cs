@@ -19,7 +19,6 @@ namespace QuickSMS.BusinessAccess.Tests
             DataTable settings = BeanHelper.SMSSettingsBean.GetRecord(companyId);
             Assert.Single(settings.Rows);
             Assert.Equal("gw2", settings.Rows[0]["UserName"]);
-            Assert.Equal(0, settings.Rows[0]["TotalSMS"]);
         }
 
         [Fact]

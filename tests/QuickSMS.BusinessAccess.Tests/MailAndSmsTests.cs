@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Mail;
+using QuickSMS.Entities;
+using Xunit;
+using static QuickSMS.BusinessAccess.GlobalFunctions;
+
+namespace QuickSMS.BusinessAccess.Tests
+{
+    public class MailAndSmsTests
+    {
+        private static readonly string Gateway = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/SmsGateway/sms_gateway.py") + " {0}";
+
+        private static string SentMail(string box)
+        {
+            return File.ReadAllText(Directory.GetFiles(Path.Combine(box, "new")).Single());
+        }
+
+        [Fact]
+        public void SendMailWithTheCompanySettingsReachesTheServer()
+        {
+            string box = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            using (var smtp = new LocalServer("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox " + box))
+            {
+                long companyId = Db.NewCompany();
+                BeanHelper.EmailSettingsBean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "office@quicksms.test", SMTPPassword = Encrypt("pw"), SMTPServer = "127.0.0.1", SMTPPort = smtp.Port };
+                BeanHelper.EmailSettingsBean.InsertRecord();
+                // A program has logo.jpg beside it, copied with the library; here the test host is the program.
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo.jpg"), Path.Combine(System.Windows.Forms.Application.StartupPath, "logo.jpg"), true);
+
+                string sErr = null;
+                Assert.True(SendMail((int)companyId, "ann@example.com;ben@example.com", "Your offer", "<p>Hello Ann</p><img src=\"cid:imglogo\"/>", ref sErr), sErr);
+                Assert.Equal("", sErr);
+                string mail = SentMail(box);
+                Assert.Contains("From: office@quicksms.test", mail);
+                Assert.Contains("To: ann@example.com, ben@example.com", mail);
+                Assert.Contains("Subject: Your offer", mail);
+                Assert.Contains("<p>Hello Ann</p>", mail);
+                Assert.Contains("content-ID: <imglogo>", mail);
+
+                sErr = "untouched";
+                Assert.False(SendMail((int)Db.NewCompany(), "ann@example.com", "No settings", "x", ref sErr));
+                Assert.Equal("untouched", sErr);
+                Assert.Single(Directory.GetFiles(Path.Combine(box, "new")));
+            }
+        }
+
+        [Fact]
+        public void SendMailWithGivenSmtpSettingsReachesTheServer()
+        {
+            string box = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            using (var smtp = new LocalServer("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox " + box))
+            {
+                var message = new MailMessage("office@quicksms.test", "cy@example.com", "Reminder", "Your parcel is here");
+                string sError = null;
+                Assert.True(SendMail(message, "office@quicksms.test", "pw", "127.0.0.1", smtp.Port, false, ref sError), sError);
+                string mail = SentMail(box);
+                Assert.Contains("To: cy@example.com", mail);
+                Assert.Contains("Subject: Reminder", mail);
+                Assert.Contains("Your parcel is here", mail);
+            }
+        }
+
+        [Fact]
+        public void SendSMSFillsTheGatewayUrlAndReturnsItsAnswerOrTheError()
+        {
+            using (var gateway = new LocalServer(Gateway))
+            {
+                string api = "http://127.0.0.1:" + gateway.Port + "/sendsms?user=[User]&password=[Password]&mobile=[Mobile]&senderid=[SenderId]&message=[SMS]";
+                string sErr = null;
+                string answer = SendSMS(api, "quick", "pw", "QUICKSMS", "254722000001", "Hello Ann & Ben", ref sErr);
+                Assert.Equal("{\"status\": \"accepted\", \"mobile\": \"254722000001\", \"senderid\": \"QUICKSMS\", \"message\": \"Hello Ann  Ben\"}", answer);
+                Assert.Equal(answer, sErr);
+            }
+            string unreachable = "http://127.0.0.1:1/sendsms?mobile=[Mobile]&message=[SMS]", error = null;
+            Assert.Equal("", SendSMS(unreachable, "quick", "pw", "QUICKSMS", "254722000001", "Hello", ref error));
+            Assert.EndsWith(", " + unreachable, error);
+        }
+    }
+}
