@@ -5,8 +5,7 @@ cd "$(dirname "$0")"
 
 export DEBIAN_FRONTEND=noninteractive
 apt-get update -qq
-apt-get install -y -qq mono-complete >/dev/null
-apt-get install -y -qq postgresql python3-aiosmtpd >/dev/null
+apt-get install -y -qq mono-complete postgresql python3-aiosmtpd >/dev/null
 
 # PostgreSQL holds the data: role and database quicksms on 127.0.0.1, as the test config names them.
 service postgresql start >/dev/null

@@ -1,9 +1,9 @@
 #!/usr/bin/env python3
 """Stand-in for the SMS gateway that GlobalFunctions.SendSMS calls, which cannot be had here.
 
-Listens on 127.0.0.1 (port from the first argument, default 8025) and answers each GET or POST of
+Listens on 127.0.0.1 (port from the first argument, default 8026) and answers each GET or POST of
 /sendsms?user=..&password=..&mobile=..&senderid=..&message=.. with a JSON object of the mobile,
-sender id and message it received. It sends no SMS. Start it with: python3 stubs/SmsGateway/sms_gateway.py 8025
+sender id and message it received. It sends no SMS. Start it with: python3 stubs/SmsGateway/sms_gateway.py 8026
 """
 import json
 import sys
@@ -33,4 +33,4 @@ class Gateway(BaseHTTPRequestHandler):
 
 
 if __name__ == "__main__":
-    HTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 8025), Gateway).serve_forever()
+    HTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 8026), Gateway).serve_forever()
