@@ -280,6 +280,7 @@ namespace QuickSMS.BusinessAccess
                 {
                     Message.From = new MailAddress(Convert.ToString(dtEmailSettings.Rows[0]["SMTPUserName"]));
                     Message.To.Clear();
+                    Message.AlternateViews.Clear();
                     string[] MailAddress = MailTo.Split(';');
                     foreach (string Address in MailAddress)
                         Message.To.Add(Address);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
+using System.Text.RegularExpressions;
 using QuickSMS.Entities;
 using Xunit;
 using static QuickSMS.BusinessAccess.GlobalFunctions;
@@ -11,17 +12,21 @@ namespace QuickSMS.BusinessAccess.Tests
     public class MailAndSmsTests
     {
         private static readonly string Gateway = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/SmsGateway/sms_gateway.py") + " {0}";
+        private const string Smtp = "-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox ";
+        private readonly string box = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
-        private static string SentMail(string box)
+        // The one mail kept in box, taken out.
+        private string SentMail()
         {
-            return File.ReadAllText(Directory.GetFiles(Path.Combine(box, "new")).Single());
+            string file = Directory.GetFiles(Path.Combine(box, "new")).Single(), mail = File.ReadAllText(file);
+            File.Delete(file);
+            return mail;
         }
 
         [Fact]
         public void SendMailWithTheCompanySettingsReachesTheServer()
         {
-            string box = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            using (var smtp = new LocalServer("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox " + box))
+            using (var smtp = new LocalServer(Smtp + box))
             {
                 long companyId = Db.NewCompany();
                 BeanHelper.EmailSettingsBean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "office@quicksms.test", SMTPPassword = Encrypt("pw"), SMTPServer = "127.0.0.1", SMTPPort = smtp.Port };
@@ -32,30 +37,35 @@ namespace QuickSMS.BusinessAccess.Tests
                 string sErr = null;
                 Assert.True(SendMail((int)companyId, "ann@example.com;ben@example.com", "Your offer", "<p>Hello Ann</p><img src=\"cid:imglogo\"/>", ref sErr), sErr);
                 Assert.Equal("", sErr);
-                string mail = SentMail(box);
+                string mail = SentMail();
                 Assert.Contains("From: office@quicksms.test", mail);
                 Assert.Contains("To: ann@example.com, ben@example.com", mail);
                 Assert.Contains("Subject: Your offer", mail);
                 Assert.Contains("<p>Hello Ann</p>", mail);
                 Assert.Contains("content-ID: <imglogo>", mail);
 
+                // A second mail in the same process holds only its own body and logo.
+                Assert.True(SendMail((int)companyId, "cy@example.com", "Follow-up", "<p>Hi Cy</p>", ref sErr), sErr);
+                mail = SentMail();
+                Assert.Contains("<p>Hi Cy</p>", mail);
+                Assert.Single(Regex.Matches(mail, "content-ID: <imglogo>"));
+
                 sErr = "untouched";
                 Assert.False(SendMail((int)Db.NewCompany(), "ann@example.com", "No settings", "x", ref sErr));
                 Assert.Equal("untouched", sErr);
-                Assert.Single(Directory.GetFiles(Path.Combine(box, "new")));
+                Assert.Empty(Directory.GetFiles(Path.Combine(box, "new")));
             }
         }
 
         [Fact]
         public void SendMailWithGivenSmtpSettingsReachesTheServer()
         {
-            string box = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            using (var smtp = new LocalServer("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox " + box))
+            using (var smtp = new LocalServer(Smtp + box))
             {
                 var message = new MailMessage("office@quicksms.test", "cy@example.com", "Reminder", "Your parcel is here");
                 string sError = null;
                 Assert.True(SendMail(message, "office@quicksms.test", "pw", "127.0.0.1", smtp.Port, false, ref sError), sError);
-                string mail = SentMail(box);
+                string mail = SentMail();
                 Assert.Contains("To: cy@example.com", mail);
                 Assert.Contains("Subject: Reminder", mail);
                 Assert.Contains("Your parcel is here", mail);

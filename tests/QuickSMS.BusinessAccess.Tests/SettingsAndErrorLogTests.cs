@@ -10,13 +10,14 @@ namespace QuickSMS.BusinessAccess.Tests
         [Fact]
         public void SMSSettingsAreWrittenAnewForTheCompany()
         {
+            var bean = BeanHelper.SMSSettingsBean;
             int companyId = (int)Db.NewCompany();
-            BeanHelper.SMSSettingsBean.SMSSettingsObject = new SMSSettings { CompanyId = companyId, UserName = "gw", UserPassword = "pw", SenderId = "QUICK" };
-            BeanHelper.SMSSettingsBean.InsertRecord();
-            BeanHelper.SMSSettingsBean.SMSSettingsObject = new SMSSettings { CompanyId = companyId, UserName = "gw2", UserPassword = "pw", SenderId = "QUICK" };
-            BeanHelper.SMSSettingsBean.InsertRecord();
+            bean.SMSSettingsObject = new SMSSettings { CompanyId = companyId, UserName = "gw", UserPassword = "pw", SenderId = "QUICK" };
+            bean.InsertRecord();
+            bean.SMSSettingsObject = new SMSSettings { CompanyId = companyId, UserName = "gw2", UserPassword = "pw", SenderId = "QUICK" };
+            bean.InsertRecord();
 
-            DataTable settings = BeanHelper.SMSSettingsBean.GetRecord(companyId);
+            DataTable settings = bean.GetRecord(companyId);
             Assert.Single(settings.Rows);
             Assert.Equal("gw2", settings.Rows[0]["UserName"]);
         }
@@ -24,13 +25,14 @@ namespace QuickSMS.BusinessAccess.Tests
         [Fact]
         public void EmailSettingsAreWrittenAnewForTheCompany()
         {
+            var bean = BeanHelper.EmailSettingsBean;
             long companyId = Db.NewCompany();
-            BeanHelper.EmailSettingsBean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "a@example.com", SMTPServer = "mail", SMTPPort = 25 };
-            BeanHelper.EmailSettingsBean.InsertRecord();
-            BeanHelper.EmailSettingsBean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "b@example.com", SMTPServer = "mail", SMTPPort = 587, EnableSSL = true };
-            BeanHelper.EmailSettingsBean.InsertRecord();
+            bean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "a@example.com", SMTPServer = "mail", SMTPPort = 25 };
+            bean.InsertRecord();
+            bean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "b@example.com", SMTPServer = "mail", SMTPPort = 587, EnableSSL = true };
+            bean.InsertRecord();
 
-            DataTable settings = BeanHelper.EmailSettingsBean.GetRecord(companyId);
+            DataTable settings = bean.GetRecord(companyId);
             Assert.Single(settings.Rows);
             Assert.Equal("b@example.com", settings.Rows[0]["SMTPUserName"]);
             Assert.Equal(587, settings.Rows[0]["SMTPPort"]);
@@ -40,12 +42,13 @@ namespace QuickSMS.BusinessAccess.Tests
         [Fact]
         public void LoggedErrorIsFoundByItsStack()
         {
+            var bean = BeanHelper.QuickSMSErrorsBean;
             string stack = Db.Unique("at Page.Load() in 'Default.aspx.cs'");
-            BeanHelper.QuickSMSErrorsBean.QuickSMSErrors = new QuickSMSErrors { FormName = "Default", ErrorDate = DateTime.Now, ErrorMessage = "boom", ErrorStack = stack };
-            Assert.True(BeanHelper.QuickSMSErrorsBean.ExecuteData("I") > 0);
+            bean.QuickSMSErrors = new QuickSMSErrors { FormName = "Default", ErrorDate = DateTime.Now, ErrorMessage = "boom", ErrorStack = stack };
+            Assert.True(bean.ExecuteData("I") > 0);
 
-            Assert.True(BeanHelper.QuickSMSErrorsBean.IsExists(stack));
-            Assert.False(BeanHelper.QuickSMSErrorsBean.IsExists(Db.Unique("at Unknown()")));
+            Assert.True(bean.IsExists(stack));
+            Assert.False(bean.IsExists(Db.Unique("at Unknown()")));
         }
     }
 }
