@@ -170,7 +170,7 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord_CallLog(int CompanyId, string sWhere, int ReportFormat, int IsUnique)
         {
-            return BeanHelper.DBHelper.FillTable("Exec usp_Client_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + sWhere + "', @ReportFormat = " + ReportFormat + ", @IsUnique = " + IsUnique + "");
+            return BeanHelper.DBHelper.FillTable("Exec usp_Client_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + SqlValue.Text(sWhere) + "', @ReportFormat = " + ReportFormat + ", @IsUnique = " + IsUnique + "");
         }
 
         #endregion

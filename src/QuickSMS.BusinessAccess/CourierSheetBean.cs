@@ -106,13 +106,13 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord(string CompanyId, string searchstr)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search @CompanyId = " + CompanyId + ", @Search = '" + (searchstr ?? string.Empty).Replace("'", "''") + "'");
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + (searchstr ?? string.Empty).Replace("'", "''") + "'");
             return dt;
         }
 
         public DataTable SearchRecord(string CompanyId, string searchstr, int StartFrom, int EndTo)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search_Paging @CompanyId = " + CompanyId + ", @Search = '" + searchstr.Replace("'", "''") + "', @StartIndex = " + StartFrom + ", @EndIndex = " + EndTo);
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search_Paging @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + (searchstr ?? string.Empty).Replace("'", "''") + "', @StartIndex = " + StartFrom + ", @EndIndex = " + EndTo);
             return dt;
         }
 
@@ -124,7 +124,7 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord_CallLog(int CompanyId, string sWhere, int ReportFormat, int IsUnique)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + sWhere + "', @ReportFormat = " + ReportFormat);
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + (sWhere ?? string.Empty).Replace("'", "''") + "', @ReportFormat = " + ReportFormat);
             return dt;
         }
 

@@ -16,6 +16,7 @@ namespace QuickSMS.BusinessAccess
 {
     public class GlobalFunctions
     {
+        [ThreadStatic]
         private static MailMessage _Message;
         public static MailMessage Message
         {
@@ -32,6 +33,7 @@ namespace QuickSMS.BusinessAccess
             }
         }
 
+        [ThreadStatic]
         static SmtpClient SmtpServer;
 
         #region File name from URL
@@ -259,7 +261,7 @@ namespace QuickSMS.BusinessAccess
         {
             try
             {
-                return Convert.ToDateTime(DateTime.Now.Month + "/" + DateTime.Now.Day + "/" + DateTime.Now.Year + " " + DateTime.Now.Hour + ":" + DateTime.Now.Minute);
+                return Convert.ToDateTime(DateTime.Now.Month + "/" + DateTime.Now.Day + "/" + DateTime.Now.Year + " " + DateTime.Now.Hour + ":" + DateTime.Now.Minute, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -290,7 +292,7 @@ namespace QuickSMS.BusinessAccess
                     Message.Body = EmailBody;
 
 
-                    var path = System.Windows.Forms.Application.StartupPath + @"/logo.jpg";
+                    var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo.jpg");
                     AlternateView avHtmlBody = AlternateView.CreateAlternateViewFromString(Message.Body, null, "text/html");
                     LinkedResource pngResourceLinked = new LinkedResource(path, "image/jpeg");
                     pngResourceLinked.ContentId = "imglogo";
@@ -298,7 +300,7 @@ namespace QuickSMS.BusinessAccess
                     Message.AlternateViews.Add(avHtmlBody);
 
                     SmtpServer = new SmtpClient(Convert.ToString(dtEmailSettings.Rows[0]["SMTPServer"]));
-                    SmtpServer.Timeout = 0;
+                    SmtpServer.Timeout = 100000;
                     SmtpServer.Port = Convert.ToInt32(dtEmailSettings.Rows[0]["SMTPPort"]);
                     SmtpServer.Credentials = new System.Net.NetworkCredential(Convert.ToString(dtEmailSettings.Rows[0]["SMTPUserName"]), Decrypt(Convert.ToString(dtEmailSettings.Rows[0]["SMTPPassword"])));
                     SmtpServer.EnableSsl = Convert.ToBoolean(dtEmailSettings.Rows[0]["EnableSSL"].ToString());
@@ -326,7 +328,7 @@ namespace QuickSMS.BusinessAccess
                 SmtpServer.Port = smtpPort;
                 SmtpServer.Credentials = new System.Net.NetworkCredential(smtpUserName, smtpPassword);
                 SmtpServer.EnableSsl = blnEnableSSL;
-                SmtpServer.Timeout = 0;
+                SmtpServer.Timeout = 100000;
 
                 SmtpServer.Send(Message);
                 sError = string.Empty;
@@ -346,11 +348,11 @@ namespace QuickSMS.BusinessAccess
 
             Message = Message.Replace("&", string.Empty);
 
-            Url = Url.Replace("[User]", SMSUserName);
-            Url = Url.Replace("[Password]", SMSPassword);
-            Url = Url.Replace("[Mobile]", PhoneNo);
-            Url = Url.Replace("[SenderId]", SMSSenderId);
-            Url = Url.Replace("[SMS]", Message);
+            Url = Url.Replace("[User]", HttpUtility.UrlEncode(SMSUserName));
+            Url = Url.Replace("[Password]", HttpUtility.UrlEncode(SMSPassword));
+            Url = Url.Replace("[Mobile]", HttpUtility.UrlEncode(PhoneNo));
+            Url = Url.Replace("[SenderId]", HttpUtility.UrlEncode(SMSSenderId));
+            Url = Url.Replace("[SMS]", HttpUtility.UrlEncode(Message));
 
             try
             {

@@ -93,7 +93,7 @@ namespace QuickSMS.BusinessAccess.Tests
             Assert.Equal(new[] { "Ann Mwangi", "Ben Mwangi", "Cy Mwangi" }, Db.Column(calls, "ClientName"));
             Assert.Equal(new[] { "NoAnswer", "Success", "" }, Db.Column(calls, "LastCallStatus"));
 
-            Assert.Equal(new[] { "Ann Mwangi", "Ben Mwangi", "Ann Mwangi" }, Db.Column(bean.SearchRecord_CallLog((int)companyId, "", 0, 0), "ClientName"));
+            Assert.Equal(new[] { "Ann Mwangi", "Ben Mwangi", "Ann Mwangi" }, Db.Column(bean.SearchRecord_CallLog((int)companyId, "ClientName LIKE '%Mwangi'", 0, 0), "ClientName"));
             Assert.Equal(new[] { "Ann Mwangi", "Ben Mwangi" }, Db.Column(bean.SearchRecord_CallLog((int)companyId, "", 1, 1), "ClientName"));
         }
     }

@@ -50,7 +50,7 @@ namespace QuickSMS.BusinessAccess.Tests
             Assert.Equal("0799000001", row["RelativeNumber1"]);
 
             Assert.Equal(new[] { "D1" }, Db.Column(bean.SearchRecord(companyId.ToString(), "delivered"), "DocketNo"));
-            Assert.Equal(new[] { "D2", "D1" }, Db.Column(bean.SearchRecord(companyId.ToString(), "", 2, 3), "DocketNo"));
+            Assert.Equal(new[] { "D2", "D1" }, Db.Column(bean.SearchRecord(companyId.ToString(), null, 2, 3), "DocketNo"));
             bean.DeleteRecord(id);
             Assert.Null(bean.GetRecord(id));
         }
@@ -69,7 +69,7 @@ namespace QuickSMS.BusinessAccess.Tests
             Assert.Equal(new[] { "Busy", "Success" }, Db.Column(calls, "LastCallStatus"));
             Assert.Equal(new[] { "Ben" }, Db.Column(bean.SearchRecord((int)companyId, 5, 2, 2), "Name"));
 
-            DataTable report = bean.SearchRecord_CallLog((int)companyId, GlobalFunctions.AddQuota("CallDate < '2026-01-06'"), 1, 0);
+            DataTable report = bean.SearchRecord_CallLog((int)companyId, "CallDate < '2026-01-06'", 1, 0);
             Assert.Equal(new DateTime(2026, 1, 5), report.Rows.Cast<DataRow>().Single()["CallDate"]);
         }
     }

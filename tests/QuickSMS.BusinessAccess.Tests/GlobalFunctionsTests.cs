@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using Xunit;
 using static QuickSMS.BusinessAccess.GlobalFunctions;
 
@@ -30,7 +32,11 @@ namespace QuickSMS.BusinessAccess.Tests
             Assert.Equal("07-Mar-2026 14:05", GetDate_Time("2026-03-07 14:05:59"));
 
             DateTime before = DateTime.Now;
+            // Read the same under a day-first culture.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
             DateTime current = GetCurrentDate();
+            Thread.CurrentThread.CurrentCulture = culture;
             Assert.Equal(0, current.Second);
             Assert.InRange(current, before.AddMinutes(-1), DateTime.Now);
         }

@@ -31,8 +31,6 @@ namespace QuickSMS.BusinessAccess.Tests
                 long companyId = Db.NewCompany();
                 BeanHelper.EmailSettingsBean.EmailSettingsObject = new EmailSettings { CompanyId = companyId, SMTPUserName = "office@quicksms.test", SMTPPassword = Encrypt("pw"), SMTPServer = "127.0.0.1", SMTPPort = smtp.Port };
                 BeanHelper.EmailSettingsBean.InsertRecord();
-                // A program has logo.jpg beside it, copied with the library; here the test host is the program.
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo.jpg"), Path.Combine(System.Windows.Forms.Application.StartupPath, "logo.jpg"), true);
 
                 string sErr = null;
                 Assert.True(SendMail((int)companyId, "ann@example.com;ben@example.com", "Your offer", "<p>Hello Ann</p><img src=\"cid:imglogo\"/>", ref sErr), sErr);
@@ -79,8 +77,8 @@ namespace QuickSMS.BusinessAccess.Tests
             {
                 string api = "http://127.0.0.1:" + gateway.Port + "/sendsms?user=[User]&password=[Password]&mobile=[Mobile]&senderid=[SenderId]&message=[SMS]";
                 string sErr = null;
-                string answer = SendSMS(api, "quick", "pw", "QUICKSMS", "254722000001", "Hello Ann & Ben", ref sErr);
-                Assert.Equal("{\"status\": \"accepted\", \"mobile\": \"254722000001\", \"senderid\": \"QUICKSMS\", \"message\": \"Hello Ann  Ben\"}", answer);
+                string answer = SendSMS(api, "quick", "pw", "QUICKSMS", "+254722000001", "Hello Ann & Ben", ref sErr);
+                Assert.Equal("{\"status\": \"accepted\", \"mobile\": \"+254722000001\", \"senderid\": \"QUICKSMS\", \"message\": \"Hello Ann  Ben\"}", answer);
                 Assert.Equal(answer, sErr);
             }
             string unreachable = "http://127.0.0.1:1/sendsms?mobile=[Mobile]&message=[SMS]", error = null;
