@@ -112,7 +112,7 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord(string CompanyId, string searchstr, int StartFrom, int EndTo)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search_Paging @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + (searchstr ?? string.Empty).Replace("'", "''") + "', @StartIndex = " + StartFrom + ", @EndIndex = " + EndTo);
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search_Paging @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + SqlValue.Text(searchstr) + "', @StartIndex = " + StartFrom + ", @EndIndex = " + EndTo);
             return dt;
         }
 
@@ -124,7 +124,7 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord_CallLog(int CompanyId, string sWhere, int ReportFormat, int IsUnique)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + (sWhere ?? string.Empty).Replace("'", "''") + "', @ReportFormat = " + ReportFormat);
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Call_Success @CompanyId = " + CompanyId + ", @sWhere = '" + SqlValue.Text(sWhere) + "', @ReportFormat = " + ReportFormat);
             return dt;
         }
 
