@@ -12,7 +12,7 @@ using static QuickSMS.BusinessAccess.GlobalFunctions;
 
 namespace QuickSMS.BusinessAccess.Tests
 {
-    // GlobalFunctions' page helpers run inside Mono's ASP.NET runtime hosted in this process: JobHandler serves /X.test.
+    // GlobalFunctions' page helpers run inside Mono's ASP.NET runtime hosted in this process: PageHandler serves /X.test.
     public class AspNetTests
     {
         private static readonly Lazy<WebHost> Host = new Lazy<WebHost>(() =>
@@ -22,7 +22,7 @@ namespace QuickSMS.BusinessAccess.Tests
             foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
                 File.Copy(dll, Path.Combine(site, "bin", Path.GetFileName(dll)));
             File.WriteAllText(Path.Combine(site, "web.config"), "<configuration><system.web><httpHandlers><add verb=\"*\" path=\"*.test\" type=\"" +
-                typeof(JobHandler).FullName + ", " + typeof(JobHandler).Assembly.GetName().Name + "\"/></httpHandlers></system.web></configuration>");
+                typeof(PageHandler).FullName + ", " + typeof(PageHandler).Assembly.GetName().Name + "\"/></httpHandlers></system.web></configuration>");
             return (WebHost)ApplicationHost.CreateApplicationHost(typeof(WebHost), "/", site);
         });
 
@@ -53,7 +53,7 @@ namespace QuickSMS.BusinessAccess.Tests
             public override void EndOfRequest() { Done.Set(); }
         }
 
-        public sealed class JobHandler : IHttpHandler, IRequiresSessionState
+        public sealed class PageHandler : IHttpHandler, IRequiresSessionState
         {
             public bool IsReusable { get { return false; } }
 
