@@ -201,8 +201,7 @@ namespace QuickSMS.BusinessAccess
         public static IPAddress GetIPAddress(string hostName)
         {
             Ping ping = new Ping();
-            PingReply pngReply;
-            pngReply = ping.Send(hostName);
+            PingReply pngReply = ping.Send(hostName);
             if (pngReply.Status == IPStatus.Success)
             {
                 return pngReply.Address;
@@ -294,9 +293,9 @@ namespace QuickSMS.BusinessAccess
 
                     var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo.jpg");
                     AlternateView avHtmlBody = AlternateView.CreateAlternateViewFromString(Message.Body, null, "text/html");
-                    LinkedResource pngResourceLinked = new LinkedResource(path, "image/jpeg");
-                    pngResourceLinked.ContentId = "imglogo";
-                    avHtmlBody.LinkedResources.Add(pngResourceLinked);
+                    LinkedResource logoResourceLinked = new LinkedResource(path, "image/jpeg");
+                    logoResourceLinked.ContentId = "imglogo";
+                    avHtmlBody.LinkedResources.Add(logoResourceLinked);
                     Message.AlternateViews.Add(avHtmlBody);
 
                     SmtpServer = new SmtpClient(Convert.ToString(dtEmailSettings.Rows[0]["SMTPServer"]));
