@@ -106,7 +106,7 @@ namespace QuickSMS.BusinessAccess.Bean
 
         public DataTable SearchRecord(string CompanyId, string searchstr)
         {
-            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + (searchstr ?? string.Empty).Replace("'", "''") + "'");
+            DataTable dt = BeanHelper.DBHelper.FillTable("Exec usp_CourierSheet_Search @CompanyId = " + SqlValue.Quoted(CompanyId) + ", @Search = '" + SqlValue.Text(searchstr) + "'");
             return dt;
         }
 
